@@ -6,6 +6,8 @@ public class NetworkTime
 {
     public static bool isServerTime = false;
     public static DateTime storedTime = DateTime.UtcNow;
+    public static string server = "pool.ntp.org";
+    public static int port = 123;
 
     public static DateTime GetUtcTime()
     {
@@ -25,9 +27,9 @@ public class NetworkTime
             ntpData[0] = 0x1B; //LeapIndicator = 0 (no warning), VersionNum = 3 (IPv4 only), Mode = 3 (Client Mode)
 
             // DNS lookup and Receive block the calling thread, Receive for up to one second.
-            var addresses = Dns.GetHostEntry("pool.ntp.org").AddressList;
+            var addresses = Dns.GetHostEntry(server).AddressList;
 
-            var remoteEP = new IPEndPoint(addresses[0], 123);
+            var remoteEP = new IPEndPoint(addresses[0], port);
             //initiate a datagram client and connect it to the host
             var socketForTime = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
             socketForTime.Connect(remoteEP);

@@ -1,0 +1,19 @@
+public enum AchievementType
+{
+    Level10,
+    Level50,
+    Level100,
+    Games50,
+    Games500,
+    Games2500,
+    Energy25,
+    Energy50,
+    Energy100,
+    Ads25,
+    Boosters50,
+    Boosters100,
+    Boosters500,
+    Obstacles50,
+    Obstacles100,
+    Obstacles500
+}

@@ -1,0 +1,4 @@
+public class FBFriend
+{
+    public string id;
+}

@@ -1,0 +1,8 @@
+namespace ElviRia
+{
+    public enum PaddleType
+    {
+        Left,
+        Right
+    }
+}
