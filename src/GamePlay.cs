@@ -123,7 +123,7 @@ public class GamePlay : MonoBehaviour
 
         switch (gameMode)
         {
-            case GameMode.Classic:
+            case GameMode.Level:
                 Creator.Instance.colorAmount = 100;
                 break;
             default:
@@ -138,7 +138,7 @@ public class GamePlay : MonoBehaviour
 
         switch (gameMode)
         {
-            case GameMode.Classic:
+            case GameMode.Level:
                 score = GetInitialScore();
                 break;
             default:
@@ -152,7 +152,7 @@ public class GamePlay : MonoBehaviour
 
         switch (gameMode)
         {
-            case GameMode.Classic:
+            case GameMode.Level:
                 continueCount = 3;
                 break;
             default:
@@ -277,7 +277,7 @@ public class GamePlay : MonoBehaviour
         int scoreToDecrease = doubleScore.isActive == true ? 2 : 1;
         switch (gameMode)
         {
-            case GameMode.Classic:
+            case GameMode.Level:
                 score -= scoreToDecrease;
                 if (score <= 0)
                 {                   

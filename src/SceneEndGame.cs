@@ -110,7 +110,10 @@ public class SceneEndGame : MonoBehaviour
 
     public void ConnectToFBHandle(bool success)
     {
-
+        if (success)
+        {
+            ShareScore();
+        }
     }
 
     private void AuthCallback(Facebook.Unity.ILoginResult result)

@@ -199,8 +199,6 @@ public class User
 
     public void SaveHard(int count)
     {
-        // This reports the best stored before this call. The new count is not sent here.
-        ReportScoreHard();
         // Only a strictly higher score is stored, so ties leave storage, timestamp and cloud
         // untouched.
         if (count <= hard)
@@ -215,11 +213,13 @@ public class User
         ZPlayerPrefs.Save();
 
         FirebaseManager.UpdateChild(Strings.hard, hard);
+
+        // Reported once stored, so a new best reaches the leaderboard when it is made.
+        ReportScoreHard();
     }
 
     public void SaveClassic(int count)
     {
-        ReportScoreClassic();
         if (count <= classic)
             return;
 
@@ -232,6 +232,8 @@ public class User
         ZPlayerPrefs.Save();
 
         FirebaseManager.UpdateChild(Strings.classic, classic);
+
+        ReportScoreClassic();
     }
 
     public void IncreaseChallenge()
