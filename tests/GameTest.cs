@@ -66,11 +66,17 @@ public abstract class GameTest
         }
     }
 
-    /// <summary>Starts the app on the prefs file, runs it to the menu, then runs the lines.</summary>
-    protected string Start(params string[] lines)
+    /// <summary>Starts the app on the prefs file: the first scene is loaded, no frame has run.</summary>
+    protected void Boot()
     {
         Console.SetOut(output);
         Host.Boot(prefs);
+    }
+
+    /// <summary>Starts the app, runs it to the menu, then runs the lines.</summary>
+    protected string Start(params string[] lines)
+    {
+        Boot();
         return Run(new[] { "wait 3" }.Concat(lines).ToArray());
     }
 
