@@ -154,7 +154,7 @@ public class User
         energy -= count;
         SaveEnergy();
 
-        Achievements.UpdateValue(AchievementValueType.Level, count);
+        Achievements.UpdateValue(AchievementValueType.Energy, count);
     }
 
     public void SaveEnergy(bool isAdding = false)
