@@ -39,17 +39,24 @@ public static class Host
     public static bool Execute(string line)
     {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length == 0) return true;
-        switch (words[0])
+        try
         {
-            case "tap": Tap(words[1], words.Length > 2 ? words[2] : null); break;
-            case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); break;
-            case "hit": Hit(words[1], words[2]); break;
-            case "wait": Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
-            case "app": Engine.ApplicationPause(words[1] == "pause"); break;
-            case "show": Console.Write(Show()); break;
-            case "quit": Engine.quitRequested = true; break;
-            default: Console.WriteLine("[host] unknown command: " + line); break;
+            switch (words.FirstOrDefault())
+            {
+                case null: break;
+                case "tap": Tap(words[1], words.Length > 2 ? words[2] : null); break;
+                case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); break;
+                case "hit": Engine.Contact(Find(words[1]), Find(words[2])); break;
+                case "wait": Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
+                case "app": Engine.ApplicationPause(words[1] == "pause"); break;
+                case "show": Console.Write(Show()); break;
+                case "quit": Engine.quitRequested = true; break;
+                default: Console.WriteLine("[host] unknown command: " + line); break;
+            }
+        }
+        catch (Exception e) when (e is IndexOutOfRangeException || e is ArgumentException || e is FormatException || e is InvalidOperationException)
+        {
+            Console.WriteLine("[host] cannot run \"" + line + "\": " + e.Message);
         }
         if (!Engine.quitRequested) return true;
         Engine.ApplicationQuit();
@@ -82,11 +89,6 @@ public static class Host
     {
         var b = button.GetComponent<Button>();
         return button.activeInHierarchy && (b == null || b.enabled && b.interactable);
-    }
-
-    static void Hit(string a, string b)
-    {
-        Engine.Contact(Find(a), Find(b));
     }
 
     static GameObject Find(string name)

@@ -4,8 +4,6 @@ using Xunit;
 
 public class BoosterTests : GameTest
 {
-    static GamePlay Game { get { return GamePlay.Instance; } }
-
     [Fact]
     public void AnActivatorHitByTheBallTurnsOnABooster()
     {

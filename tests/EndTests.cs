@@ -2,9 +2,6 @@ using Xunit;
 
 public class EndTests : GameTest
 {
-    static GamePlay Game { get { return GamePlay.Instance; } }
-    static SceneChanger Screens { get { return SceneChanger.Instance; } }
-
     void Lose() { Run("tap Paddle_Base.TouchLeft", "hit main0 border", "wait 1"); }
 
     void ToEndScreen()

@@ -19,6 +19,9 @@ public abstract class GameTest
     protected string prefs = Path.Combine(Path.GetTempPath(), "pinball-test-" + Guid.NewGuid() + ".json");
     readonly StringWriter output = new StringWriter();
 
+    protected static GamePlay Game { get { return GamePlay.Instance; } }
+    protected static SceneChanger Screens { get { return SceneChanger.Instance; } }
+
     class Launch : AssemblyLoadContext
     {
         public Launch() : base(true) { }
@@ -87,6 +90,7 @@ public abstract class GameTest
         foreach (var line in lines) Host.Execute(line);
         var printed = output.ToString().Substring(mark);
         Assert.DoesNotContain("[error]", printed);
+        Assert.DoesNotContain("[host]", printed);
         return printed;
     }
 }

@@ -4,8 +4,6 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-    static SceneChanger Screens { get { return SceneChanger.Instance; } }
-
     [Fact]
     public void GameModesCycleAndShowTheirTitleScoreAndLock()
     {

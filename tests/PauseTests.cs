@@ -3,9 +3,6 @@ using Xunit;
 
 public class PauseTests : GameTest
 {
-    static GamePlay Game { get { return GamePlay.Instance; } }
-    static SceneChanger Screens { get { return SceneChanger.Instance; } }
-
     [Fact]
     public void PauseShowsTheChallengesAndTheNextTouchAfterUnpauseResumes()
     {

@@ -4,8 +4,6 @@ using Xunit;
 
 public class PlayTests : GameTest
 {
-    static GamePlay Game { get { return GamePlay.Instance; } }
-
     /// <summary>Frees n dots with the main ball and lets them fall below the board.</summary>
     void FreeDots(int n)
     {

@@ -3,8 +3,6 @@ using Xunit;
 
 public class SpinTests : GameTest
 {
-    static SceneChanger Screens { get { return SceneChanger.Instance; } }
-
     [Fact]
     public void TheWheelSpinsOnceAnHourForAPrizeAndItsTimerSurvivesARestart()
     {
