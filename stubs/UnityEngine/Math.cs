@@ -25,7 +25,6 @@ namespace UnityEngine
 
         public override bool Equals(object o) { return o is Vector2 v && v == this; }
         public override int GetHashCode() { return HashCode.Combine(x, y); }
-        public override string ToString() { return string.Format("({0:0.##},{1:0.##})", x, y); }
     }
 
     public struct Vector3
@@ -100,8 +99,6 @@ namespace UnityEngine
                 default: return new Color(v, p, q);
             }
         }
-
-        public override string ToString() { return string.Format("RGBA({0:0.###}, {1:0.###}, {2:0.###}, {3:0.###})", r, g, b, a); }
     }
 
     public static class Mathf
