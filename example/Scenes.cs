@@ -38,6 +38,16 @@ public static class Scenes
         return go;
     }
 
+    /// <summary>A button the scripts switch off by its Animator, CanvasGroup and ButtonEffect.</summary>
+    static Button AnimatedButton(string name, Transform parent, string handler, string text)
+    {
+        var go = ButtonNode(name, parent, handler, text);
+        go.AddComponent<Animator>();
+        go.AddComponent<CanvasGroup>();
+        go.AddComponent<ButtonEffect>();
+        return go.GetComponent<Button>();
+    }
+
     static GameObject Prefab(string name, params Type[] components)
     {
         var go = new GameObject(name, components);
@@ -162,11 +172,7 @@ public static class Scenes
         menu.cLevel = new Color(0.3f, 0.8f, 1);
         menu.cClassic = new Color(1, 0.8f, 0.3f);
         menu.cHard = new Color(1, 0.3f, 0.3f);
-        var spin = ButtonNode("Spin", menu.transform, "SceneMenu.ToSpin", "SPIN");
-        spin.AddComponent<Animator>();
-        spin.AddComponent<CanvasGroup>();
-        spin.AddComponent<ButtonEffect>();
-        menu.spinButton = spin.GetComponent<Button>();
+        menu.spinButton = AnimatedButton("Spin", menu.transform, "SceneMenu.ToSpin", "SPIN");
 
         changer.GameUI = Node("GameUI", canvas, false, typeof(RectTransform));
         changer.GameUI.AddComponent<SceneGame>();
@@ -227,11 +233,7 @@ public static class Scenes
         healthShop.infinityPrice = 50;
         for (int i = 0; i < 3; i++)
             Label("Pack" + i, healthShop.transform, "+" + healthShop.counts[i] + " LIVES FOR " + healthShop.prices[i] + " ENERGY");
-        var infinity = ButtonNode("Infinity", healthShop.transform, "SceneShopHealth.BuyInfinity", "INFINITE LIVES FOR 50 ENERGY");
-        infinity.AddComponent<CanvasGroup>();
-        infinity.AddComponent<Animator>();
-        infinity.AddComponent<ButtonEffect>();
-        healthShop.infinity = infinity.GetComponent<Button>();
+        healthShop.infinity = AnimatedButton("Infinity", healthShop.transform, "SceneShopHealth.BuyInfinity", "INFINITE LIVES FOR 50 ENERGY");
 
         changer.EnergyShopUI = Node("EnergyShopUI", canvas, false, typeof(RectTransform));
         var energyShop = changer.EnergyShopUI.AddComponent<SceneShopEnergy>();
