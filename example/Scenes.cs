@@ -155,11 +155,11 @@ public static class Scenes
         var health = Node("Health", changer.TopBar.transform, true, typeof(RectTransform)).AddComponent<HealthBar>();
         health.text = Label("Lives", health.transform, "");
         health.infinityLifeBar = Label("InfinityLives", health.transform, "INFINITE", false).gameObject;
-        health.particle = Node("Sparkle", health.transform, false);
+        health.particle = Node("Sparkle", health.transform, false, typeof(AutoHide));
         health.cBad = Color.red;
         var energy = Node("Energy", changer.TopBar.transform, true, typeof(RectTransform)).AddComponent<EnergyBar>();
         energy.text = Label("Amount", energy.transform, "");
-        energy.particle = Node("Sparkle", energy.transform, false);
+        energy.particle = Node("Sparkle", energy.transform, false, typeof(AutoHide));
 
         changer.MenuUI = Node("MenuUI", canvas, false, typeof(RectTransform));
         var menu = changer.MenuUI.AddComponent<SceneMenu>();

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 
 /// <summary>
-/// The game's store wrapper: one consumable product a coins pack, indexed as the energy shop's packs.
+/// The game's store wrapper: one consumable product per coins pack, indexed as the energy shop's packs.
 /// </summary>
 public class Purchaser : IStoreListener
 {

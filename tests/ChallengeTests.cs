@@ -50,7 +50,7 @@ public class ChallengeTests : GameTest
         Relaunch(nameof(TheChallengeSetIsKept));
     }
 
-    public void TheChallengeSetIsKept()
+    void TheChallengeSetIsKept()
     {
         Start();
         Assert.Equal(2, Main.user.challenge);

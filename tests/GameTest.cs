@@ -57,7 +57,7 @@ public abstract class GameTest
         type.GetField("prefs", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(test, prefs);
         try
         {
-            type.GetMethod(method).Invoke(test, null);
+            type.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(test, null);
         }
         catch (TargetInvocationException e)
         {

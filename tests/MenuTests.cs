@@ -62,6 +62,7 @@ public class MenuTests : GameTest
         Start("tap HealthBar.Touched", "wait 0.6", "tap SceneShopHealth.Buy 1");
         Assert.Equal(13, Main.user.energy);
         Assert.Equal(8, Main.user.lives);
+        Assert.DoesNotContain("Sparkle", Run("wait 2", "show"));
         Run("tap SceneShopHealth.BuyInfinity", "wait 0.6");
         Assert.Equal(13, Main.user.energy);
         Assert.True(Screens.EnergyShopUI.activeSelf);

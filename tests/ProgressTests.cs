@@ -77,7 +77,7 @@ public class ProgressTests : GameTest
         Relaunch(nameof(PlayGamesSignsInByItself));
     }
 
-    public void PlayGamesSignsInByItself()
+    void PlayGamesSignsInByItself()
     {
         Assert.Contains("[playgames] signed in as Player (g0001)", Start());
     }
@@ -105,7 +105,7 @@ public class ProgressTests : GameTest
         Relaunch(nameof(TheProgressComesBack));
     }
 
-    public void TheProgressComesBack()
+    void TheProgressComesBack()
     {
         Start();
         var user = Main.user;

@@ -17,7 +17,7 @@ public class SettingsTests : GameTest
         Relaunch(nameof(TheSoundSettingIsKept));
     }
 
-    public void TheSoundSettingIsKept()
+    void TheSoundSettingIsKept()
     {
         var screen = Start("tap SceneMenu.Settings", "wait 0.6", "show");
         Assert.Contains("Sounds \"SOUNDS  OFF\"", screen);

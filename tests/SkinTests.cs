@@ -31,7 +31,7 @@ public class SkinTests : GameTest
         Relaunch(nameof(TheChosenSkinsAreKept));
     }
 
-    public void TheChosenSkinsAreKept()
+    void TheChosenSkinsAreKept()
     {
         Start();
         Assert.Equal(2, Main.user.skin);

@@ -26,7 +26,7 @@ public class SpinTests : GameTest
         Relaunch(nameof(TheSpinTimerRunsOn));
     }
 
-    public void TheSpinTimerRunsOn()
+    void TheSpinTimerRunsOn()
     {
         Start();
         Assert.True(Main.timerSpin.isActive);

@@ -21,8 +21,6 @@ namespace UnityEngine
     public static class Engine
     {
         public const float FrameTime = 1 / 60f;
-        /// <summary>Errors printed since the start: the game's exceptions and the engine's refusals.</summary>
-        public static int errors;
         public static bool quitRequested;
         public static string activeScene;
 
@@ -54,11 +52,7 @@ namespace UnityEngine
 
         public static void Print(string line) { Console.WriteLine(line); }
 
-        public static void Error(string message)
-        {
-            errors++;
-            Print("[error] " + message);
-        }
+        public static void Error(string message) { Print("[error] " + message); }
 
         static void Error(Exception e)
         {

@@ -44,8 +44,6 @@ namespace UnityEngine
             GameObject go = target is Component c ? c.gameObject : (GameObject)target;
             go.transform.root.gameObject.keep = true;
         }
-
-        public override string ToString() { return name; }
     }
 
     public sealed class GameObject : Object
@@ -105,7 +103,7 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
-        public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
+        public override string name { get { return gameObject.name; } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
     }
