@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using GooglePlayGames;
@@ -13,7 +14,12 @@ public class Achievements
 
 	public static void Initialize()
 	{
-		values = JsonUtility.FromJson<Dictionary<int, int>>(PlayerPrefs.GetString (Strings.achievementsValues));
+		values = null;
+		if(PlayerPrefs.HasKey(Strings.achievementsValues))
+		{
+			var stored = Facebook.MiniJSON.Json.Deserialize(PlayerPrefs.GetString (Strings.achievementsValues)) as Dictionary<string, object>;
+			values = stored.ToDictionary(item => int.Parse(item.Key), item => int.Parse(item.Value.ToString()));
+		}
 		if(values == null)
 		{
 			values = new Dictionary<int, int>();
@@ -39,7 +45,7 @@ public class Achievements
 		{
 			values.Add((int)type, byValue);
 		}
-		PlayerPrefs.SetString(Strings.achievementsValues, JsonUtility.ToJson(values));
+		PlayerPrefs.SetString(Strings.achievementsValues, Facebook.MiniJSON.Json.Serialize(values));
 		value = values[(int)type];
 
 		switch(type)

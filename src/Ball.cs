@@ -217,7 +217,7 @@ public class Ball : MonoBehaviour
             this.isExploded = true;
             this.rigid.velocity = Vector2.zero;
             this.ccollider.enabled = false;
-            StopCoroutine (SetCanSetFree ());
+            StopAllCoroutines ();
             if (this.isFree) {
                 GamePlay.Instance.freeBalls.Remove (this);
             } else {

@@ -77,6 +77,9 @@ public class GoogleAds : MonoBehaviour
 	void RequestInterstitial ()
 	{
 		string adUnitId = "INTERSTITIAL_AD_UNIT_ID";
+		if (interstitial != null) {
+			interstitial.Destroy ();
+		}
 		interstitial = new InterstitialAd (adUnitId);
 		AdRequest request = new AdRequest.Builder ()
 			

@@ -31,7 +31,7 @@ public class NetworkTime
 
             var remoteEP = new IPEndPoint(addresses[0], port);
             //initiate a datagram client and connect it to the host
-            var socketForTime = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+            using var socketForTime = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
             socketForTime.Connect(remoteEP);
             socketForTime.ReceiveTimeout = 1000;
             socketForTime.Send(ntpData);

@@ -89,7 +89,7 @@ public class Paddle_Base : MonoBehaviour
 
             if ((touchPos.y > -1) && (GamePlay.Instance.state == GameState.MainMenu || GamePlay.Instance.state == GameState.Pause))
             {
-                break;
+                continue;
             }
 
             if (touchPos.x < 0)
@@ -152,6 +152,7 @@ public class Paddle_Base : MonoBehaviour
     {
         leftPaddle.isBooster = true;
         rightPaddle.isBooster = true;
+        CancelInvoke("DeactivateBooster");
         if (shouldDeactivate) Invoke("DeactivateBooster", 10);
     }
 

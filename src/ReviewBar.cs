@@ -59,6 +59,7 @@ public class ReviewBar : MonoBehaviour
                 giftBar.SetActive(true);
                 Main.user.SetShared();
                 Main.user.AddEnergy(5);
+                Challenges.UpdateChallenge(ChallengeType.Share);
                 GamePlay.Instance.sharedToFB = true;
                 PlayerPrefs.SetString("FBShare_TimeStamp", System.DateTime.UtcNow.ToFileTimeUtc().ToString());
                 PlayerPrefs.Save();

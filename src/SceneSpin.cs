@@ -72,7 +72,7 @@ public class SceneSpin : MonoBehaviour
 	public void Spin ()
 	{
 		if (!spinning && !Main.timerSpin.isActive) {
-			randomTime = Random.Range (2, 3);
+			randomTime = Random.Range (2, 4);
 			itemNumber = Random.Range (0, prizeCount);
 
 			if (itemNumber == 11) {
@@ -80,7 +80,7 @@ public class SceneSpin : MonoBehaviour
 			}
 
 			float maxAngle = 15 + 360 * randomTime + (itemNumber * anglePerItem);
-			StartCoroutine (SpinTheWheel (5 * randomTime, maxAngle));
+			Main.Instance.StartCoroutine (SpinTheWheel (5 * randomTime, maxAngle));
 
 			Main.timerSpin.ScheduleTimer ();
 		}

@@ -77,6 +77,7 @@ public class SpecialCountdown : Obsticle
     {
         GamePlay.Instance.obsticles.Remove(this);
         ccollider.enabled = false;
+        countdown.Kill();
         transform.DOKill();
         transform.DOScale(Vector3.zero, 0.25f).SetEase(Ease.InOutSine).OnComplete(() => Destroy(gameObject));
     }

@@ -79,7 +79,9 @@ public class ProgressTests : GameTest
 
     void PlayGamesSignsInByItself()
     {
-        Assert.Contains("[playgames] signed in as Player (g0001)", Start());
+        Assert.Contains("[playgames] signed in as Player (g0001)", Start("tap SceneMenu.StartGame", "wait 1", "tap Paddle_Base.TouchLeft", "hit main0 board0", "wait 1.5"));
+        GamePlay.Instance.score = 1;
+        Assert.Contains("ACHIEVEMENT_ID_LEVEL_10 +1", Run("hit free0 border"));
     }
 
     [Fact]

@@ -15,13 +15,16 @@ public class SpinTests : GameTest
         Run("tap SceneSpin.Spin", "wait 1");
         Assert.True(Main.timerSpin.isActive);
         Assert.Equal(before, Main.user.lives + Main.user.energy);
-        Run("wait 10");
+        Run("wait 15");
         int won = Main.user.lives + Main.user.energy - before;
         Assert.InRange(won, 1, 3);
         var angle = Screens.SpinUI.GetComponent<SceneSpin>().spinWheel.eulerAngles;
         Run("tap SceneSpin.Spin", "wait 11");
         Assert.Equal(angle, Screens.SpinUI.GetComponent<SceneSpin>().spinWheel.eulerAngles);
         Assert.Equal(before + won, Main.user.lives + Main.user.energy);
+        Main.timerSpin.Invalidate();
+        Run("tap SceneSpin.Spin", "wait 1", "tap SceneSpin.Back", "wait 15");
+        Assert.InRange(Main.user.lives + Main.user.energy - before - won, 1, 3);
         Run("quit");
         Relaunch(nameof(TheSpinTimerRunsOn));
     }

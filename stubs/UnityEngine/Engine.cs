@@ -252,7 +252,7 @@ namespace UnityEngine
 
         internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
         {
-            coroutines.RemoveAll(co => co.owner == owner && co.routine == routine);
+            coroutines.RemoveAll(co => co.owner == owner && (routine == null || co.routine == routine));
         }
 
         static bool Step(Coroutine co)

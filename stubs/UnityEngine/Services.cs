@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's services: PlayerPrefs (a real store in one file whose path the
-// host sets), JsonUtility (public fields, over System.Text.Json), Resources (what the host
-// registered), scene loading, Application (OpenURL and Quit tell the host), Debug, and Social with
-// its default platform, where nobody is signed in.
+// host sets), JsonUtility (public fields, over System.Text.Json; like Unity's, it stores no
+// Dictionary), Resources (what the host registered), scene loading, Application (OpenURL and Quit
+// tell the host), Debug, and Social with its default platform, where nobody is signed in.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -64,7 +64,7 @@ namespace UnityEngine
         };
 
         public static T FromJson<T>(string json) { return string.IsNullOrEmpty(json) ? default(T) : JsonSerializer.Deserialize<T>(json, options); }
-        public static string ToJson(object obj) { return JsonSerializer.Serialize(obj, obj.GetType(), options); }
+        public static string ToJson(object obj) { return obj is System.Collections.IDictionary ? "{}" : JsonSerializer.Serialize(obj, obj.GetType(), options); }
     }
 
     public static class Resources
