@@ -122,7 +122,7 @@ namespace UnityEngine
             {
                 if (!(c is Behaviour b) || !b.awoken) continue;
                 if (b.enabled) Send(b, "OnDisable");
-                coroutines.RemoveAll(co => co.owner == b);
+                StopAllCoroutines(b);
             }
             foreach (var child in go.transform.children.ToList())
                 if (child.gameObject.active) Deactivate(child.gameObject);
@@ -252,7 +252,12 @@ namespace UnityEngine
 
         internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
         {
-            coroutines.RemoveAll(co => co.owner == owner && (routine == null || co.routine == routine));
+            coroutines.RemoveAll(co => co.owner == owner && co.routine == routine);
+        }
+
+        internal static void StopAllCoroutines(Behaviour owner)
+        {
+            coroutines.RemoveAll(co => co.owner == owner);
         }
 
         static bool Step(Coroutine co)
