@@ -1,11 +1,9 @@
 /// <summary>
-/// Level counts down to the next level; Classic and Hard count up without end. HealthBar calls the
-/// level mode Lives.
+/// Level counts down to the next level; Classic and Hard count up without end.
 /// </summary>
 public enum GameMode
 {
     Level,
-    Lives = Level,
     Classic,
     Hard
 }

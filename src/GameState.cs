@@ -1,10 +1,9 @@
 /// <summary>
-/// MainMenu and Starting name one state: the board is set and waits for the first touch.
+/// Starting: the board is set and waits for the first touch.
 /// </summary>
 public enum GameState
 {
-    MainMenu,
-    Starting = MainMenu,
+    Starting,
     Playing,
     Pause,
     GameOver

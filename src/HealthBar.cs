@@ -21,7 +21,7 @@ public class HealthBar : MonoBehaviour
 
     public void UpdateState(bool isAdding)
     {
-        if (GamePlay.Instance.gameMode != GameMode.Lives)
+        if (GamePlay.Instance.gameMode != GameMode.Level)
         {
             if (SceneChanger.Instance.GetCurrentScene() != SceneType.ShopHealth && (SceneChanger.Instance.GetCurrentScene() == SceneType.Menu || GamePlay.Instance.state == GameState.GameOver || GamePlay.Instance.state == GameState.Pause))
             {
@@ -47,7 +47,7 @@ public class HealthBar : MonoBehaviour
 
         if (GamePlay.Instance != null)
         {
-            if (GamePlay.Instance.gameMode == GameMode.Lives)
+            if (GamePlay.Instance.gameMode == GameMode.Level)
 			{
                 if (GamePlay.Instance.state == GameState.GameOver || GamePlay.Instance.state == GameState.Pause)
                 {

@@ -42,7 +42,7 @@ public class Paddle_Base : MonoBehaviour
     {
         if (Input.GetKey(KeyCode.RightArrow))
         {
-            if(GamePlay.Instance.state == GameState.MainMenu)
+            if(GamePlay.Instance.state == GameState.Starting)
             {
                 GamePlay.Instance.StartPlaying();
                 rightPaddle.StartGamePush();
@@ -60,7 +60,7 @@ public class Paddle_Base : MonoBehaviour
 
         if (Input.GetKey(KeyCode.LeftArrow))
         {
-            if (GamePlay.Instance.state == GameState.MainMenu)
+            if (GamePlay.Instance.state == GameState.Starting)
             {
                 GamePlay.Instance.StartPlaying();
                 leftPaddle.StartGamePush();
@@ -87,7 +87,7 @@ public class Paddle_Base : MonoBehaviour
         {
             var touchPos = Camera.main.ScreenToWorldPoint(touch.position);
 
-            if ((touchPos.y > -1) && (GamePlay.Instance.state == GameState.MainMenu || GamePlay.Instance.state == GameState.Pause))
+            if ((touchPos.y > -1) && (GamePlay.Instance.state == GameState.Starting || GamePlay.Instance.state == GameState.Pause))
             {
                 continue;
             }
@@ -107,7 +107,7 @@ public class Paddle_Base : MonoBehaviour
 
         if(left)
         {
-            if (GamePlay.Instance.state == GameState.MainMenu)
+            if (GamePlay.Instance.state == GameState.Starting)
             {
                 GamePlay.Instance.StartPlaying();
                 leftPaddle.StartGamePush();
@@ -125,7 +125,7 @@ public class Paddle_Base : MonoBehaviour
 
         if (right)
         {
-            if (GamePlay.Instance.state == GameState.MainMenu)
+            if (GamePlay.Instance.state == GameState.Starting)
             {
                 GamePlay.Instance.StartPlaying();
                 rightPaddle.StartGamePush();
@@ -172,7 +172,7 @@ public class Paddle_Base : MonoBehaviour
             return;
         }
 
-        if (GamePlay.Instance.state == GameState.MainMenu)
+        if (GamePlay.Instance.state == GameState.Starting)
         {
             GamePlay.Instance.StartPlaying();
             leftPaddle.StartGamePush();
@@ -196,7 +196,7 @@ public class Paddle_Base : MonoBehaviour
             return;
         }
 
-        if (GamePlay.Instance.state == GameState.MainMenu)
+        if (GamePlay.Instance.state == GameState.Starting)
         {
             GamePlay.Instance.StartPlaying();
             rightPaddle.StartGamePush();
