@@ -257,9 +257,9 @@ public class Challenges : MonoBehaviour
             return false;
         }
 
-        var flags = Facebook.MiniJSON.Json.Deserialize(PlayerPrefs.GetString(Strings.chalengeLevels)) as Dictionary<string, object>;
+        var stored = Facebook.MiniJSON.Json.Deserialize(PlayerPrefs.GetString(Strings.chalengeLevels)) as Dictionary<string, object>;
         levels = new Dictionary<ChallengeType, int>();
-        foreach (var item in flags)
+        foreach (var item in stored)
         {
             var key = (ChallengeType)System.Enum.Parse(typeof(ChallengeType), item.Key);
             var value = int.Parse(item.Value.ToString());

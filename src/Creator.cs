@@ -95,18 +95,18 @@ public class Creator : MonoBehaviour
 
     public bool ShouldAddSpecialActivator ()
     {
-        int cnt1 = GamePlay.Instance.boardBalls.Count, cnt2 = GamePlay.Instance.specialActivators.Count;
-        return (cnt1 / (cnt2 + 1) > 72) && (Random.Range (0, 18) == 0);
+        int boardBallCount = GamePlay.Instance.boardBalls.Count, activatorCount = GamePlay.Instance.specialActivators.Count;
+        return (boardBallCount / (activatorCount + 1) > 72) && (Random.Range (0, 18) == 0);
     }
     
     public void CreateBalls ()
     {
         for (int a = -9; a < 9; a++) {
-            float cVal = 0.75f;
+            float saturation = 0.75f;
             if (GamePlay.Instance.gameMode == GameMode.Hard) {
-                cVal = 0.2f;
+                saturation = 0.2f;
             }
-            this.currentColor = Color.HSVToRGB ((creatingPointY / colorAmount + this.randomColorOffset) % 1, cVal, 1.0f);
+            this.currentColor = Color.HSVToRGB ((creatingPointY / colorAmount + this.randomColorOffset) % 1, saturation, 1.0f);
             Vector3 start = new Vector3 (0.305f + a * 0.61f, creatingPointY, 0);
             if (ShouldAddSpecialActivator ()) {
                 CreateSpecialActivator (start);

@@ -88,9 +88,9 @@ public class GamePlay : MonoBehaviour
         {
             EZ_Pooling.EZ_PoolManager.Despawn(ball.transform);
         }
-        foreach(var actv in specialActivators)
+        foreach(var activator in specialActivators)
         {
-            Destroy(actv.gameObject);
+            Destroy(activator.gameObject);
         }
         mainBalls = new List<MainBall>(3);
         boardBalls = new List<Ball>(200);

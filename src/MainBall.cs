@@ -87,9 +87,9 @@ public class MainBall : Ball
     public void BoosterBomb(bool shouldDeactivate = true)
     {
         if (bomb != null) return;
-        GameObject _bomb = Instantiate(Creator.Instance.bomb_prefab.transform, transform.position, Quaternion.identity).gameObject;
-        _bomb.transform.parent = transform;
-        bomb = _bomb.GetComponent<Bomb>();
+        GameObject bombObject = Instantiate(Creator.Instance.bomb_prefab.transform, transform.position, Quaternion.identity).gameObject;
+        bombObject.transform.parent = transform;
+        bomb = bombObject.GetComponent<Bomb>();
         if (shouldDeactivate)
         {
             bomb.Invoke("Explode", 10);
@@ -134,12 +134,12 @@ public class MainBall : Ball
                 tailPS.Stop();
             }
         }
-        GameObject exp = Instantiate(Creator.Instance.explosion_prefab.transform, transform.position, Quaternion.identity).gameObject;
-        var mMain = exp.GetComponent<ParticleSystem>().main;
-        mMain.startColor = Color.red;
-        exp.transform.parent = Creator.Instance.Specials.transform;
-        exp.transform.position = transform.position;
-        Destroy(exp, 1);
+        GameObject explosion = Instantiate(Creator.Instance.explosion_prefab.transform, transform.position, Quaternion.identity).gameObject;
+        var main = explosion.GetComponent<ParticleSystem>().main;
+        main.startColor = Color.red;
+        explosion.transform.parent = Creator.Instance.Specials.transform;
+        explosion.transform.position = transform.position;
+        Destroy(explosion, 1);
         Destroy(gameObject, 1);
     }
 }

@@ -45,12 +45,12 @@ public class Obsticle : MonoBehaviour
             {
                 spriteRenderer.color = Creator.Instance.currentColor;
                 spriteRenderer.DOBlendableColor(Color.white, 0.5f);
-                GameObject exp = Instantiate(Creator.Instance.explosion_prefab.transform, transform.position, Quaternion.identity).gameObject;
-                var mMain = exp.GetComponent<ParticleSystem>().main;
-                mMain.startColor = b.back.color;
-                exp.transform.parent = Creator.Instance.Specials.transform;
-                exp.transform.position = col.contacts[0].point;
-                Destroy(exp, 1.5f);
+                GameObject explosion = Instantiate(Creator.Instance.explosion_prefab.transform, transform.position, Quaternion.identity).gameObject;
+                var main = explosion.GetComponent<ParticleSystem>().main;
+                main.startColor = b.back.color;
+                explosion.transform.parent = Creator.Instance.Specials.transform;
+                explosion.transform.position = col.contacts[0].point;
+                Destroy(explosion, 1.5f);
 
                 b.Explode();
                 SoundBase.PlayOneShot(SoundBase.Instance.explode, 0.25f);                

@@ -36,12 +36,12 @@ public class ReviewBar : MonoBehaviour
     {
         SoundBase.PlayOneShot(SoundBase.Instance.click);
 
-        List<string> col = new List<string>();
+        List<string> friendIds = new List<string>();
         foreach (FBFriend f in FBConnect.Instance.friends)
         {
-            col.Add(f.id);
+            friendIds.Add(f.id);
         }
-        FB.AppRequest("Come play this game!", col.AsEnumerable(), null, null, null, string.Empty, string.Empty, (result) =>
+        FB.AppRequest("Come play this game!", friendIds.AsEnumerable(), null, null, null, string.Empty, string.Empty, (result) =>
         {
             if (string.IsNullOrEmpty(result.Error) && !result.Cancelled)
             {

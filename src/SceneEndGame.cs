@@ -143,9 +143,9 @@ public class SceneEndGame : MonoBehaviour
         }
 
         var resultDictionary = result.ResultDictionary;
-        object obj2 = 0;
+        object cancelled = 0;
         if ((resultDictionary == null ||
-             (resultDictionary.Count <= 0)) || resultDictionary.TryGetValue("cancelled", out obj2))
+             (resultDictionary.Count <= 0)) || resultDictionary.TryGetValue("cancelled", out cancelled))
         {
             Debug.LogWarning("Request cancelled");
         }
