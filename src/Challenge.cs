@@ -7,6 +7,6 @@ public class Challenge
     public int max;
 
     public bool isComplete { get { return value >= max; } }
-    public float progress { get { return Mathf.Clamp((float)value / (float)max, 0f, 1f); } }
+    public float progress { get { return Mathf.Clamp((float)value / max, 0f, 1f); } }
     public string progressString { get { return isComplete ? Strings.chalengeCompleted : value.ToString() + " / " + max.ToString(); } }
 }

@@ -70,8 +70,7 @@ public class Challenges : MonoBehaviour
             }
         }
 
-        int challengeCount = Main.user.challenge;
-        switch (challengeCount)
+        switch (Main.user.challenge)
         {
             case 1:
                 all[0].type = ChallengeType.IncreaseLevel;

@@ -61,7 +61,7 @@ public class DoubleScore : MonoBehaviour
             this.isActive = false;
         }
 
-        this.boosterDoubleSlider.DOValue ((float)this.toDoubleScoreCount / (float)this.doubleScoreToogle, 0.25f);
+        this.boosterDoubleSlider.DOValue ((float)this.toDoubleScoreCount / this.doubleScoreToogle, 0.25f);
     }
 
     public void SetBooster (bool shouldDeactivate = true)

@@ -274,7 +274,7 @@ public class GamePlay : MonoBehaviour
         if (state == GameState.GameOver) return;
         SoundBase.PlayOneShotTimeLock(SoundBase.Instance.score, 0.1f);
         doubleScore.ChangeValue(doubleScoreCheck);
-        int scoreToDecrease = doubleScore.isActive == true ? 2 : 1;
+        int scoreToDecrease = doubleScore.isActive ? 2 : 1;
         switch (gameMode)
         {
             case GameMode.Level:

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 using Facebook.Unity;
 
@@ -41,7 +40,7 @@ public class ReviewBar : MonoBehaviour
         {
             friendIds.Add(f.id);
         }
-        FB.AppRequest("Come play this game!", friendIds.AsEnumerable(), null, null, null, string.Empty, string.Empty, (result) =>
+        FB.AppRequest("Come play this game!", friendIds, null, null, null, string.Empty, string.Empty, (result) =>
         {
             if (string.IsNullOrEmpty(result.Error) && !result.Cancelled)
             {

@@ -40,14 +40,14 @@ public class SceneEndGame : MonoBehaviour
 
         if (enableWatch == false)
         {
-            rateButton.transform.position = placeholder2.transform.position; ;
+            rateButton.transform.position = placeholder2.transform.position;
             if (enableRate == false)
             {
-                shareButton.transform.position = placeholder2.transform.position; ;
+                shareButton.transform.position = placeholder2.transform.position;
             }
             else
             {
-                shareButton.transform.position = placeholder3.transform.position; ;
+                shareButton.transform.position = placeholder3.transform.position;
             }
         }
         else
@@ -55,11 +55,11 @@ public class SceneEndGame : MonoBehaviour
             rateButton.transform.position = placeholder3.transform.position;
             if (enableRate == false)
             {
-                shareButton.transform.position = placeholder3.transform.position; ;
+                shareButton.transform.position = placeholder3.transform.position;
             }
             else
             {
-                shareButton.transform.position = placeholder4.transform.position; ;
+                shareButton.transform.position = placeholder4.transform.position;
             }
         }
     }

@@ -34,7 +34,7 @@ public class SoundBase : MonoBehaviour
 
     void Awake()
     {
-        this.audioSource.volume = (float)PlayerPrefs.GetInt("Sound", 1);
+        this.audioSource.volume = PlayerPrefs.GetInt("Sound", 1);
         this.musicSource.volume = (PlayerPrefs.GetInt("Music", 1) == 0) ? 0 : 0.2f;
 
         DontDestroyOnLoad(this.gameObject);

@@ -257,9 +257,7 @@ public class User
         if (!UnityEngine.Social.localUser.authenticated)
             return;
 
-        var leaderboardId = string.Empty;
-
-        leaderboardId = "LEADERBOARD_CHALLENGE_ID_PLACEHOLDER";
+        var leaderboardId = "LEADERBOARD_CHALLENGE_ID_PLACEHOLDER";
 
         UnityEngine.Social.ReportScore(challenge, leaderboardId, null);
     }
@@ -269,9 +267,7 @@ public class User
         if (!UnityEngine.Social.localUser.authenticated)
             return;
 
-        var leaderboardId = string.Empty;
-
-        leaderboardId = "LEADERBOARD_NORMAL_ID_PLACEHOLDER";
+        var leaderboardId = "LEADERBOARD_NORMAL_ID_PLACEHOLDER";
 
         UnityEngine.Social.ReportScore(level, leaderboardId, null);
     }
@@ -281,9 +277,7 @@ public class User
         if (!UnityEngine.Social.localUser.authenticated)
             return;
 
-        var leaderboardId = string.Empty;
-
-        leaderboardId = "LEADERBOARD_CLASSIC_ID_PLACEHOLDER";
+        var leaderboardId = "LEADERBOARD_CLASSIC_ID_PLACEHOLDER";
 
         UnityEngine.Social.ReportScore(classic, leaderboardId, null);
     }
@@ -293,9 +287,7 @@ public class User
         if (!UnityEngine.Social.localUser.authenticated)
             return;
 
-        var leaderboardId = string.Empty;
-
-        leaderboardId = "LEADERBOARD_HARD_ID_PLACEHOLDER";
+        var leaderboardId = "LEADERBOARD_HARD_ID_PLACEHOLDER";
 
         UnityEngine.Social.ReportScore(hard, leaderboardId, null);
     }
