@@ -1,6 +1,5 @@
 /// <summary>
-/// The values are the keys of the stored counts; Level must stay 0, the key Achievements seeds
-/// with the starting level.
+/// The values are the keys of the stored counts.
 /// </summary>
 public enum AchievementValueType
 {

@@ -23,7 +23,7 @@ public class Achievements
 		if(values == null)
 		{
 			values = new Dictionary<int, int>();
-			values.Add(0, 1);
+			values.Add((int)AchievementValueType.Level, 1);
 		}
 	}
 
@@ -34,7 +34,7 @@ public class Achievements
 		if(values == null)
 		{
 			values = new Dictionary<int, int>();
-			values.Add(0, 1);
+			values.Add((int)AchievementValueType.Level, 1);
 		}
 
 		if(values.ContainsKey((int)type))

@@ -118,7 +118,7 @@ public class Creator : MonoBehaviour
                 bc.Reload (currentColor);
             }
         }
-        creatingPointY += 0.61f;
+        creatingPointY += lineSize;
     }
 
     public IEnumerator CreateObsticle ()

@@ -18,10 +18,6 @@ public class Strings
     public static string dirtyLives = "Dirty_lives";
     public static string dirtyLevel = "Dirty_level";
     public static string achievementsValues = "Achievements.Values";
-    /// <summary>
-    /// User reads this key through a literal "timestamp" but writes it through this field, so both
-    /// must stay equal.
-    /// </summary>
     public static string timestamp = "timestamp";
     /// <summary>
     /// Keys for stored challenge progress.

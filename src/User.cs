@@ -73,7 +73,7 @@ public class User
         SaveDirty();
 
         energy = ZPlayerPrefs.GetInt(Strings.energy, 25, true);
-        lives = ZPlayerPrefs.GetInt(Strings.lives, 5, true);
+        lives = ZPlayerPrefs.GetInt(Strings.lives, maxLives, true);
         classic = ZPlayerPrefs.GetInt(Strings.classic, 0, true);
         hard = ZPlayerPrefs.GetInt(Strings.hard, 0, true);
         level = ZPlayerPrefs.GetInt(Strings.level, 1, true);
@@ -82,7 +82,7 @@ public class User
         skin = ZPlayerPrefs.GetInt("skin", 0, true);
         skinSprite = ZPlayerPrefs.GetInt("skinSprite", 0, true);
 
-        timestamp = ZPlayerPrefs.GetString("timestamp", "0");
+        timestamp = ZPlayerPrefs.GetString(Strings.timestamp, "0");
 
         infinityLife = Convert.ToBoolean(ZPlayerPrefs.GetInt("infinityLife", 0, true));
         unlockedSkins = Convert.ToBoolean(ZPlayerPrefs.GetInt("unlockedSkins", 0, true));
