@@ -15,7 +15,7 @@ public class SceneSpin : MonoBehaviour
 
 	bool spinning;
 	float anglePerItem;
-	int randomTime;
+	int turns;
 	int itemNumber;
 	int prizeCount = 12;
 
@@ -72,15 +72,15 @@ public class SceneSpin : MonoBehaviour
 	public void Spin ()
 	{
 		if (!spinning && !Main.timerSpin.isActive) {
-			randomTime = Random.Range (2, 4);
+			turns = Random.Range (2, 4);
 			itemNumber = Random.Range (0, prizeCount);
 
 			if (itemNumber == 11) {
 				itemNumber = Random.Range (0, 3) == 0 ? itemNumber : 1;
 			}
 
-			float maxAngle = 15 + 360 * randomTime + (itemNumber * anglePerItem);
-			Main.Instance.StartCoroutine (SpinTheWheel (5 * randomTime, maxAngle));
+			float maxAngle = 15 + 360 * turns + (itemNumber * anglePerItem);
+			Main.Instance.StartCoroutine (SpinTheWheel (5 * turns, maxAngle));
 
 			Main.timerSpin.ScheduleTimer ();
 		}
