@@ -8,7 +8,7 @@ using UnityEngine.Events;
 public class Main : MonoBehaviour
 {
 
-	#region ---
+	#region Fields
 	private static Main _Instance;
 	#endregion
 
